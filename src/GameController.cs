@@ -52,7 +52,13 @@ public class GameController : MonoBehaviour {
 
 	public void CharacterSpriteClicked(int characterId, GameObject sprite)
 	{
-		
+		if(gameState.unlockedCharacter.Contains(characterId))
+		{
+			menuManager.ShowMenu(infoMenu);
+			infoMenu.GetComponent<InfoMenu>().ShowCharacterInfo(dataController.GetCharacterInfo(characterId));
+		}else{
+			StartUnlock(characterId);
+		}
 	}
 
 	public void ShowHighScore(){
@@ -181,6 +187,7 @@ public class GameController : MonoBehaviour {
 		Transform charactertransform = characterContainer.transform.GetChild(unlocks);
 		charactertransform.GetComponent<Animator>().SetBool("IsUnlocked", true);
 		ShowUnlockParticle(charactertransform);
+		audioController.Unlock();
 
 		menuManager.gameMenu.gameObject.SetActive(true);
 
