@@ -10,7 +10,7 @@ using Xunit;
 /// <summary>
 /// Each test starts the game as example/ does, in a fresh save folder.
 /// </summary>
-public abstract class Play {
+public abstract class Play : IDisposable {
 	protected readonly string folder = Path.Combine(Path.GetTempPath(), "quiz-test-" + Guid.NewGuid());
 
 	protected string SaveFile { get { return Path.Combine(folder, "Data", "MELDAVELGamestate.json"); } }
@@ -24,6 +24,11 @@ public abstract class Play {
 		Directory.CreateDirectory(Path.Combine(folder, "Data"));
 		for (int i = 0; i < files.Length; i += 2) File.WriteAllText(Path.Combine(folder, "Data", files[i] + ".json"), files[i + 1]);
 		Program.Start();
+	}
+
+	public void Dispose()
+	{
+		Directory.Delete(folder, true);
 	}
 
 	protected static string Saved(string unlocked, string highscore = "")

@@ -54,9 +54,14 @@ namespace UnityEngine {
 		/// </summary>
 		public static GameObject Prefab(GameObject root)
 		{
+			Remove(root);
+			return root;
+		}
+
+		static void Remove(GameObject root)
+		{
 			List<GameObject> tree = Tree(root).ToList();
 			objects.RemoveAll(tree.Contains);
-			return root;
 		}
 
 		public static void Step(float seconds)
@@ -78,7 +83,7 @@ namespace UnityEngine {
 			routines.RemoveAll(r => r.done);
 			foreach (GameObject g in doomed)
 			{
-				Prefab(g);
+				Remove(g);
 				g.transform.parent = null;
 			}
 			doomed.Clear();
