@@ -150,7 +150,7 @@ public class DataController : MonoBehaviour
 	public MELDAVELCharacterInfo GetCharacterInfo(int characterId)
 	{
 		// Lookup is by the id string, so ids must match the numbers used by callers.
-		if(characterId < 0 || characterId > characters.Count)
+		if(characterId < 0 || characterId >= characters.Count)
 		{
 			throw new MissingComponentException();
 		}
@@ -165,7 +165,7 @@ public class DataController : MonoBehaviour
 
 	public MELDAVELQuestion GetQuestion(int questionId)
 	{
-		if(questionId < 0 || questionId > questions.Length)
+		if(questionId < 0 || questionId >= questions.Length)
 		{
 			throw new MissingComponentException();
 		}
@@ -304,7 +304,9 @@ public class DataController : MonoBehaviour
 		public void Reset()
 		{
 			unlockedCharacter = new ArrayList();
+			highscore = new Dictionary<DateTime, int>();
 			soundMuted = true;
+			startMenuShown = true;
 			// A fresh save with no unlocks or scores.
 			N = JSON.Parse ("{version : 0.2, game: MELDAVELSaarschleifenSpiel, unlocked: [], highscore: [] , sound : true, startmenu : true}");
 		}

@@ -47,7 +47,7 @@ public class GameController : MonoBehaviour {
 	/// Number of distinct correct answers for one character needed before it unlocks.
 	/// </summary>
 	private static int CHARACTER_UNLOCK_THRESHOLD = 2;
-	private static bool DEBUG_UNLOCK = true;
+	private static bool DEBUG_UNLOCK = false;
 	private DataController.MELDAVELQuestion currentQuestion;
 
 	public void CharacterSpriteClicked(int characterId, GameObject sprite)

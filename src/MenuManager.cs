@@ -59,7 +59,7 @@ public class MenuManager : MonoBehaviour {
     public void HideMenu(Menu menu)
     {
         if (currentMenu != null)
-            currentMenu.IsOpen = true;
+            currentMenu.IsOpen = false;
 
 
         // The given menu becomes currentMenu, so a later toggleMenu acts on it.

@@ -44,6 +44,7 @@ public class PubJoker : MonoBehaviour {
 	/// </summary>
 	public void Reset(int alpha)
 	{
+		StopAllCoroutines();
 		gameObject.GetComponent<RectTransform>().anchorMax = new Vector2(0.08f, 1);
 		Color color = gameObject.GetComponent<Image>().color;
 		color.a = alpha;

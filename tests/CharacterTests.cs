@@ -10,7 +10,14 @@ public class CharacterTests : Play {
 		Do("close");
 		Assert.Contains("== game menu ==", Do("tap 2"));
 		Do("answer " + Right());
-		Assert.Contains("Unlocked characters of 4: 2", Do("wait 2"));
+		string screen = Do("wait 3");
+		// One right answer is not enough; the character's other question, drawn at random, unlocks it.
+		Assert.Contains("Unlocked characters of 4: \n", screen);
+		for (int tries = 0; tries < 20 && !screen.Contains("Unlocked characters of 4: 2"); tries++) {
+			Do("answer " + Right());
+			screen = Do("wait 3");
+		}
+		Assert.Contains("Unlocked characters of 4: 2", screen);
 		Assert.True(Program.audio.characterSound.isPlaying);
 		Assert.Equal(2, SaveState()["unlocked"][0].AsInt);
 

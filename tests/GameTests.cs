@@ -78,9 +78,12 @@ public class GameTests : Play {
 		do {
 			Program.game.StartGame();
 			before = Program.questions.QuestionText.text;
+			Program.questions.JokerPublic();
 			Do("switch");
 		} while (before == Program.questions.QuestionText.text && ++tries < 20);
 		Assert.NotEqual(before, Program.questions.QuestionText.text);
+		// The poll's bars stop with the switch and leave the new question's answers blank.
+		Assert.All(Program.questions.buttons.Take(4), b => Assert.Equal(string.Empty, b.GetComponentInChildren<PubJoker>().progressText.text));
 	}
 
 	[Fact]
