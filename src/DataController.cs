@@ -57,7 +57,7 @@ public class DataController : MonoBehaviour
 			// text sets answerIndex, so the answer must match one option exactly.
 			for(int op = 0; op < 4; op++)
 			{
-				options[op] = (string)N["questions"][i]["options"][op];
+				options[op] = N["questions"][i]["options"][op];
 				if(options[op].Equals(optionText))
 				{
 					questions[i].answerIndex = op;
@@ -78,13 +78,13 @@ public class DataController : MonoBehaviour
 		characters = new Dictionary<string, MELDAVELCharacterInfo>();
 		for(int ic = 0; ic < numOfCharacter; ic++)
 		{
-			string id = (string)N["character"][ic]["id"];
-			string title = (string)N["character"][ic]["name"];
-			string infoText = (string)N["character"][ic]["info"];
-			string imgPath = (string)N["character"][ic]["image"];
-			string homepage = (string)N["character"][ic]["homepage"];
-			string twitter= (string)N["character"][ic]["twitter"];
-			string facebook= (string)N["character"][ic]["facebook"];
+			string id = N["character"][ic]["id"];
+			string title = N["character"][ic]["name"];
+			string infoText = N["character"][ic]["info"];
+			string imgPath = N["character"][ic]["image"];
+			string homepage = N["character"][ic]["homepage"];
+			string twitter= N["character"][ic]["twitter"];
+			string facebook= N["character"][ic]["facebook"];
 			// The id must parse as an integer, and duplicate ids make Add throw.
 			var character = new MELDAVELCharacterInfo(int.Parse(id), title, infoText, imgPath, homepage, twitter, facebook);
 			characters.Add(id, character);
