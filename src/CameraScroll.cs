@@ -98,7 +98,7 @@ public class CameraScroll : MonoBehaviour {
 				// Speed falls linearly to zero over scrollTimeMax, one second.
 				currentScrollSpeed = new Vector2(Mathf.Lerp(scrollSpeed.x, 0, scrollTime / (scrollTimeMax)), Mathf.Lerp(scrollSpeed.y, 0, scrollTime / (scrollTimeMax)));
 				// Average of last and current speed, giving the distance over this frame.
-				Vector2 deltaTime = currentScrollSpeed + (last - currentScrollSpeed) * 0.5f;
+				Vector2 averageSpeed = currentScrollSpeed + (last - currentScrollSpeed) * 0.5f;
 				// Stops only when both axes have reached zero.
 				if(currentScrollSpeed.x * signs.x <= 0 && currentScrollSpeed.y * signs.y <= 0)
 				{
@@ -108,7 +108,7 @@ public class CameraScroll : MonoBehaviour {
 				}
 
 				Debug.Log(currentScrollSpeed);
-				Vector2 deltaTravel = new Vector2(deltaTime.x * Time.deltaTime, deltaTime.y * Time.deltaTime);
+				Vector2 deltaTravel = new Vector2(averageSpeed.x * Time.deltaTime, averageSpeed.y * Time.deltaTime);
 				Vector3 curPos = camTransform.position;
 				ScrollCamera(new Vector3(curPos.x + deltaTravel.x, curPos.y + deltaTravel.y, curPos.z), curPos);	
 			}

@@ -306,8 +306,8 @@ public class GameController : MonoBehaviour {
 	{
 		int index = gameState.unlockedCharacter.IndexOf (currentInfoId);
 		// Adding Count keeps the index non-negative before the modulo.
-		int next = (int) gameState.unlockedCharacter[(gameState.unlockedCharacter.Count + index - 1) % gameState.unlockedCharacter.Count];
-		infoMenu.GetComponent<InfoMenu>().ShowCharacterInfo(dataController.GetCharacterInfo(next));
+		int previous = (int) gameState.unlockedCharacter[(gameState.unlockedCharacter.Count + index - 1) % gameState.unlockedCharacter.Count];
+		infoMenu.GetComponent<InfoMenu>().ShowCharacterInfo(dataController.GetCharacterInfo(previous));
 	}
 
 	/// <summary>
